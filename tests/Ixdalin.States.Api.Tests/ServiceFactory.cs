@@ -24,7 +24,7 @@ namespace Ixdalin.States.Api.Tests
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
-            File.Delete(_database);
+            foreach (var suffix in new[] { "", "-shm", "-wal" }) File.Delete(_database + suffix);
         }
 
         public static async Task<State> AddAsync(HttpClient client, string sourceId, string typeId, string value)

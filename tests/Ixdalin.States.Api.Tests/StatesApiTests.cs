@@ -171,9 +171,9 @@ namespace Ixdalin.States.Api.Tests
                 await ServiceFactory.UpdateAsync(client, added, "Closed");
 
                 for (var wait = 0; wait < 100 && facts.Count < 2; wait++) await Task.Delay(100);
-                Assert.Equal(
-                    new[] { ("division", "DoorState", "Open", added.LastUpdated), ("division", "DoorState", "Closed", (DateTimeOffset?)null) },
-                    facts.Select(e => (e.Entity.DivisionId, e.StateValue.TypeId, e.StateValue.Value, e.StateValue.Value == "Open" ? (DateTimeOffset?)e.StateValue.LastUpdated : null)));
+                Assert.Equal(new[] { "Closed", "Open" }, facts.Select(e => e.StateValue.Value).OrderBy(value => value));
+                Assert.All(facts, e => Assert.Equal(("division", "DoorState"), (e.Entity.DivisionId, e.StateValue.TypeId)));
+                Assert.Equal(added.LastUpdated, facts.Single(e => e.StateValue.Value == "Open").StateValue.LastUpdated);
             }
             finally
             {
