@@ -38,9 +38,9 @@ namespace Ixdalin.States.Api.Application.Behaviors
 
         public async Task<TResponse> Handle(TRequest request, CancellationToken cancellationToken, RequestHandlerDelegate<TResponse> next)
         {
-            // Validators run concurrently; the sequence is lazy, so it is forced once by WhenAll,
-            // and a second enumeration below would start every validation again.
-            IEnumerable<Task<ValidationResult>> results = this._validators.Select(validator => validator.ValidateAsync(request, cancellationToken));
+            // Validators run concurrently; the sequence is forced once, so reading the results
+            // below does not start every validation again.
+            IEnumerable<Task<ValidationResult>> results = this._validators.Select(validator => validator.ValidateAsync(request, cancellationToken)).ToList();
             await Task.WhenAll(results);
             // Errors from all validators are gathered before throwing, so the caller sees every
             // failure at once rather than just the first.

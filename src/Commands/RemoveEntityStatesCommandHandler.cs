@@ -40,9 +40,10 @@ namespace Ixdalin.States.Api.Application.Commands
             foreach(var state in states)
             {
                 // Each delete uses the state's own current RowVersion, so only concurrent changes
-                // made after the read conflict. No removed-domain event is raised here, so
-                // notifiers and the in-memory copy are not told.
+                // made after the read conflict. RemoveState records the domain event that the save
+                // dispatches to the in-memory updater.
                 await _statesRepository.DeleteAsync(state.Id, state.RowVersion);
+                state.RemoveState();
             }
 
             var response = await _statesRepository.UnitOfWork.SaveEntitiesAsync(cancellationToken);

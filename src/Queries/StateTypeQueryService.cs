@@ -35,8 +35,8 @@ namespace Ixdalin.States.Api.Application.Queries
             // skipped. Ordinal comparison must match the descending sort on Id.
             if(lastId != null) q = q.Where(e => string.CompareOrdinal(e.Id, lastId) <= 0);
 
-            // Sort descending
-            q = q.OrderByDescending(e => e.Id);
+            // Sort descending, ordinally as the cursor filter compares
+            q = q.OrderByDescending(e => e.Id, StringComparer.Ordinal);
 
             // One extra row is fetched only to learn whether another page exists. With Limit 2 and
             // Ids C, B, A, the page is C, B and NextCursor is A.
