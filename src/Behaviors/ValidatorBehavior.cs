@@ -55,8 +55,7 @@ namespace Ixdalin.States.Api.Application.Behaviors
                 throw new StatesDomainException($"Command Validation Errors for type {typeof(TRequest).Name}",
                     new ValidationException("Validation exception", failures));
             }
-            var result = await next();
-            return result;
+            return await next();
         }
 
         #endregion

@@ -49,7 +49,7 @@ namespace Ixdalin.States.Api.Controllers
                 StateTypeIds = stateTypeIds,
                 DivisionIds = divisionIds,
                 IntegrationOnly = integrationOnly,
-                Cursor = cursor == null ? (int?)null : _cursorTransform.DecodeInt(cursor)
+                Cursor = cursor == null ? null : _cursorTransform.DecodeInt(cursor)
             };
             if (limit.HasValue) query.Limit = limit.Value;
 

@@ -68,7 +68,7 @@ namespace Ixdalin.States.Api.Application.Queries
             return new StateDomainQueryResponse
             {
                 States = result.Take(query.Limit).ToList(),
-                NextCursor = result.Count <= query.Limit ? (int?)null : result[query.Limit].Id,
+                NextCursor = result.Count <= query.Limit ? null : result[query.Limit].Id,
             };
         }
     }
