@@ -52,8 +52,10 @@ namespace Ixdalin.States.Api.Application.Commands
                 return ApiResponse.Failed<State>(HttpStatusCode.BadRequest, "The provided state value is not accepted.");
             }
 
-            // No change detected. Moving on.
-            if(string.Compare(state.Value, request.StateValue, StringComparison.OrdinalIgnoreCase) == 0) {
+            // No change detected in value, division or creation time. Moving on.
+            if(string.Compare(state.Value, request.StateValue, StringComparison.Ordinal) == 0
+                && state.SourceDivisionId == request.StateSourceDivisionId
+                && (request.CreationTime == null || request.CreationTime == state.LastUpdated)) {
                 return new ApiResponse<State>{
                     Successful = true,
                     Payload = _mapper.Map<State>(state)

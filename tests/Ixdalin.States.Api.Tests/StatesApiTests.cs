@@ -90,6 +90,10 @@ namespace Ixdalin.States.Api.Tests
             var state = Assert.Single((await ServiceFactory.QueryAsync(client, $"sourceIds={source}")).States);
             Assert.Equal("Closed", state.Value);
             Assert.Equal((await updated.Content.ReadFromJsonAsync<ApiResponse<State>>()).Payload.RowVersion, state.RowVersion);
+
+            var moved = new State { Id = state.Id, SourceDivisionId = "moved", RowVersion = state.RowVersion };
+            Assert.Equal(HttpStatusCode.OK, (await ServiceFactory.UpdateAsync(client, moved, "Closed")).StatusCode);
+            Assert.Equal("moved", Assert.Single((await ServiceFactory.QueryAsync(client, $"sourceIds={source}")).States).SourceDivisionId);
         }
 
         [Fact]
