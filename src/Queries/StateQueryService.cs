@@ -26,7 +26,8 @@ namespace Ixdalin.States.Api.Application.Queries
             var stateQuery = _stateRepository.All;
             if (query.IntegrationOnly)
             {
-                var stateTypes = await _stateTypeQueryService.QueryAsync(new StateTypeDomainQuery { Tag = "Integration" });
+                // The limit takes every tagged type in one page; the service fetches Limit + 1 rows.
+                var stateTypes = await _stateTypeQueryService.QueryAsync(new StateTypeDomainQuery { Tag = "Integration", Limit = int.MaxValue - 1 });
                 var stateTypeIds = stateTypes.StateTypes.Select(x => x.Id);
                 // Only state types tagged "Integration" pass; if none carry the tag, no states are
                 // returned.
